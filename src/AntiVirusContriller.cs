@@ -1,0 +1,9 @@
+/*
+ * Empty component with no fields or behaviour.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AntiVirusContriller : MonoBehaviour
+{
+}

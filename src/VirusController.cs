@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class VirusController : MonoBehaviour {
+    public void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}
