@@ -138,6 +138,8 @@ public class TerrainScript : MonoBehaviour
                     for (int j = 0; j < 2; j++)
                     {
                         Vector2 newv2 = new Vector2(v2.x + i, v2.y + j);
+                        if (newv2.x >= sd.w || newv2.y >= sd.h)
+                            continue;
                         ChgFloor(newv2, Floor.Floor);
                         if (VirusA._inst.pos == newv2)
                         {

@@ -170,6 +170,12 @@ public class GameTests
         for (int x = 2; x < 5; x++)
             for (int y = 0; y < 4; y++)
                 Assert.Equal(x == 4 || x < 4 && y is 1 or 2 ? "floor" : "file", Tile(x, y));
+        // A blast on the top right cell strikes only the cells on the board and ends.
+        terrain.ChgFloor(new Vector2(9, 3), TerrainScript.Floor.File);
+        terrain.CreateDefense(new Vector2(9, 3), TerrainScript.Defense.方式);
+        Play("wait 3.1");
+        Assert.Equal("floor", Tile(9, 3));
+        Assert.False(Shown("Blast"));
         Assert.False(A.IsDead);
     }
 
