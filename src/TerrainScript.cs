@@ -78,10 +78,7 @@ public class TerrainScript : MonoBehaviour
     }
     public int V2ToData(Vector2 v2)
     {
-        int output = 0;
-        float num = sd.w * sd.h - sd.w * (v2.y + 1) + v2.x;
-        output = (int)num;
-        return output;
+        return (int)(sd.w * sd.h - sd.w * (v2.y + 1) + v2.x);
     }
     public void ChgFloor(Vector2 v2, Floor _floor)
     { // 更改土地的樣貌
@@ -108,7 +105,6 @@ public class TerrainScript : MonoBehaviour
     }
     public void CreateDefense(Vector2 v2, Defense _defense)
     { // 產生防禦攻擊
-        int index = V2ToData(v2);
         switch (_defense)
         {
             case Defense.方式:
